@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+namespace tortevio.Tests
+{
+    // One class, so the tests never redirect Console at the same time.
+    public class ProgramTests
+    {
+        readonly StringWriter output = new StringWriter();
+
+        void RunMain(string input)
+        {
+            Console.SetIn(new StringReader(input));
+            Console.SetOut(output);
+            typeof(tortevio.lib.index).Assembly.EntryPoint
+                .Invoke(null, BindingFlags.DoNotWrapExceptions, null, new object[] { new string[0] }, null);
+        }
+
+        [Fact]
+        public void NumberIsEchoedThenWrittenAsInteger()
+        {
+            RunMain("42\n");
+            Assert.Equal("42" + Environment.NewLine + "42" + Environment.NewLine, output.ToString());
+        }
+
+        [Fact]
+        public void TextThatIsNoNumberIsEchoedThenThrows()
+        {
+            Assert.Throws<FormatException>(() => RunMain("abc\n"));
+            Assert.Equal("abc" + Environment.NewLine, output.ToString());
+        }
+    }
+}
