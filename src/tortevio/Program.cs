@@ -9,8 +9,13 @@ namespace tortevio
         {
             var m = Console.ReadLine();
             Console.WriteLine(m);
-            // Throws on null, non-numeric or out-of-range text, after the echo has printed.
-            var i = Int32.Parse(m);
+            // Null, non-numeric or out-of-range text is reported after the echo, and the exit code is 1.
+            if (!Int32.TryParse(m, out var i))
+            {
+                Console.Error.WriteLine("Not a 32-bit integer: " + m);
+                Environment.ExitCode = 1;
+                return;
+            }
             Console.WriteLine(i);
         }
     }

@@ -9,11 +9,13 @@ namespace tortevio.Tests
     public class ProgramTests
     {
         readonly StringWriter output = new StringWriter();
+        readonly StringWriter error = new StringWriter();
 
         void RunMain(string input)
         {
             Console.SetIn(new StringReader(input));
             Console.SetOut(output);
+            Console.SetError(error);
             typeof(tortevio.lib.index).Assembly.EntryPoint
                 .Invoke(null, BindingFlags.DoNotWrapExceptions, null, new object[] { new string[0] }, null);
         }
@@ -26,10 +28,14 @@ namespace tortevio.Tests
         }
 
         [Fact]
-        public void TextThatIsNoNumberIsEchoedThenThrows()
+        public void TextThatIsNoNumberIsEchoedThenReportedWithExitCode1()
         {
-            Assert.Throws<FormatException>(() => RunMain("abc\n"));
+            RunMain("abc\n");
+            var exitCode = Environment.ExitCode;
+            Environment.ExitCode = 0;
             Assert.Equal("abc" + Environment.NewLine, output.ToString());
+            Assert.Equal("Not a 32-bit integer: abc" + Environment.NewLine, error.ToString());
+            Assert.Equal(1, exitCode);
         }
     }
 }
